@@ -92,13 +92,9 @@ namespace BepInEx.Configuration
         /// <summary>A value already in the file wins over the default.</summary>
         public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description)
         {
-            var keys = Section(section);
-            if (!keys.ContainsKey(key))
-            {
-                keys[key] = TypeDescriptor.GetConverter(typeof(T)).ConvertToInvariantString(defaultValue);
-                Save();
-            }
-            return new ConfigEntry<T>(this, section, key);
+            var entry = new ConfigEntry<T>(this, section, key);
+            if (!Section(section).ContainsKey(key)) entry.Value = defaultValue;
+            return entry;
         }
 
         internal void Save()
