@@ -2,7 +2,6 @@ namespace UnhollowerBaseLib
 {
     using System;
     using System.Reflection;
-    using UnhollowerBaseLib;
     using UnhollowerRuntimeLib;
 
     internal static class Il2CppExceptionExtensions
